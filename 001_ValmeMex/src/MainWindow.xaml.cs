@@ -1261,7 +1261,7 @@ namespace ValmeMex
 
             // MouseDoubleClick is not marked handled, so it also reaches the enclosing group item,
             // where this test runs again. Model rows carry a ModelDeviceInfo as DataContext.
-            if (!item.Header.ToString().Contains("Key"))
+            if (!item.Header.ToString().Contains("ServerType"))
             {
                 ModelDeviceInfo device = item.DataContext as ModelDeviceInfo;
                 // "New" mode with no existing device. The popup gets the rack size and the units
@@ -1528,11 +1528,18 @@ namespace ValmeMex
             DeviceInCabinet devStatus = (sender as Image).DataContext as DeviceInCabinet;
             // The tooltip is attached on first hover and then stays on the image.
             ToolTipService.SetToolTip(sender as Image, devStatus.ModelName);
+
+            // The preview opens below and right of the pointer. Under the pointer it would take
+            // the mouse from the image, whose MouseLeave closes it again.
+            Point ptMouse = this.PointToScreen(MouseUtilities.GetMousePosition(this));
+            this.showImage = new ShowImage(devStatus.ModelName, ptMouse.X + 16, ptMouse.Y + 16);
+            this.showImage.ShowActivated = false;
+            this.showImage.Show();
         }
 
         private void Image_MouseLeave(object sender, MouseEventArgs e)
         {
-
+            this.showImage.Close();
         }
 
         /// <summary>
