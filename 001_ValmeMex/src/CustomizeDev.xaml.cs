@@ -65,7 +65,7 @@ namespace ValmeMex
                         // DialogMode is set.
                         txt_Name.Text = server.ModelName;
                         txt_AliasName.Text = server.AliasName;
-                        cmb_ServerSize.SelectedIndex = 0;
+                        cmb_ServerSize.SelectedIndex = server.Size - 1;
                         num_SystemPower.NumValue = server.SystemPower;
                         num_Weight.NumValue = server.Weight;
                         num_PowerCord.NumValue = server.PowerCord;

@@ -12,7 +12,7 @@ namespace ModelInfoLib.Tests
         [Fact]
         public void ShippedCatalogue_LoadsWithEveryModelInASeriesTabAndItsRuleLists()
         {
-            ModelDeviceInfoPackage package = ModelDeviceInfoPackage.LoadFromFile("Package.mdip");
+            ModelDeviceInfoPackage package = ModelDeviceInfoPackage.LoadFromFile(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Package.mdip"));
 
             Assert.NotNull(package);
             Assert.NotEmpty(package.listModelDeviceInfo);
