@@ -52,8 +52,7 @@ namespace ModelInfoLib
         }
 
         /// <summary>
-        /// Removes matching devices; a duplicate directly after a removed match is skipped because
-        /// i still increments.
+        /// Removes every device with that Index, including duplicates that sit side by side.
         /// </summary>
         public void RemoveInfo(Int64 index)
         {
@@ -62,6 +61,7 @@ namespace ModelInfoLib
                 if (listDeviceInCabinet[i].Index == index)
                 {
                     listDeviceInCabinet.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -107,15 +107,17 @@ namespace ModelInfoLib
 
         /// <summary>
         /// Takes devDrag out and reinserts it before devDrop, so dragging down ends one place above
-        /// the target. If devDrop is not found, or is devDrag itself, devDrag is left removed from
-        /// the list.
+        /// the target. If devDrop is not found, or is devDrag itself, devDrag goes back to where it
+        /// was.
         /// </summary>
         public void MoveToNewPos(DeviceInCabinet devDrag, DeviceInCabinet devDrop)
         {
+            int iDragPos = -1;
             for (int i = 0; i < listDeviceInCabinet.Count; i++)
             {
                 if (listDeviceInCabinet[i].Index == devDrag.Index)
                 {
+                    iDragPos = i;
                     listDeviceInCabinet.RemoveAt(i);
                     break;
                 }
@@ -129,6 +131,10 @@ namespace ModelInfoLib
                     return;
                 }
             }
+            if (iDragPos >= 0)
+            {
+                listDeviceInCabinet.Insert(iDragPos, devDrag);
+            }
         }
 
         /// <summary>
@@ -139,9 +145,10 @@ namespace ModelInfoLib
             try
             {
                 XmlSerializer XmlSer = new XmlSerializer(typeof(DeviceInCabinetPackage));
-                TextWriter WriteFileStream = new StreamWriter(path);
-                XmlSer.Serialize(WriteFileStream, this);
-                WriteFileStream.Close();
+                using (TextWriter WriteFileStream = new StreamWriter(path))
+                {
+                    XmlSer.Serialize(WriteFileStream, this);
+                }
                 return true;
             }
             catch (Exception e)

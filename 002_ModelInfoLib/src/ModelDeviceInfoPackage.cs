@@ -66,8 +66,8 @@ namespace ModelInfoLib
         }
 
         /// <summary>
-        /// Removes entries whose Index matches; an unknown index does nothing. After a RemoveAt the
-        /// loop still advances, so a duplicate right after a removed one is skipped.
+        /// Removes every entry whose Index matches, side-by-side duplicates included; an unknown
+        /// index does nothing.
         /// </summary>
         public void RemoveInfo(Int64 index)
         {
@@ -76,6 +76,7 @@ namespace ModelInfoLib
                 if (listModelDeviceInfo[i].Index == index)
                 {
                     listModelDeviceInfo.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -129,16 +130,17 @@ namespace ModelInfoLib
 
         /// <summary>
         /// Overwrites the file at path. On failure the message goes to the console and false is
-        /// returned; if Serialize throws, the writer is not closed.
+        /// returned; the writer is closed either way.
         /// </summary>
         public bool SaveToXml(string path)
         {
             try
             {
                 XmlSerializer XmlSer = new XmlSerializer(typeof(ModelDeviceInfoPackage));
-                TextWriter WriteFileStream = new StreamWriter(path);
-                XmlSer.Serialize(WriteFileStream, this);
-                WriteFileStream.Close();
+                using (TextWriter WriteFileStream = new StreamWriter(path))
+                {
+                    XmlSer.Serialize(WriteFileStream, this);
+                }
                 return true;
             }
             catch (Exception e)

@@ -81,6 +81,10 @@ namespace ModelInfoLib.Tests
 
             cabinet.MoveToNewPos(list[0], list[3]);
             Assert.Equal(new[] { "D", "B", "A", "C" }, Names(cabinet));
+
+            // Released on itself: the device stays where it was.
+            cabinet.MoveToNewPos(list[1], list[1]);
+            Assert.Equal(new[] { "D", "B", "A", "C" }, Names(cabinet));
         }
 
         [Fact]
