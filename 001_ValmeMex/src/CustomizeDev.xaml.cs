@@ -160,9 +160,9 @@ namespace ValmeMex
                                         + (iMaxSize - iNowSize) + " capacity.";
                 msg.Height = 166;
                 msg.Width = 350;
-                // The mask is restored only when the message box returns true.
-                if ((bool)msg.ShowDialog())
-                { this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28)); }
+                // The mask is restored however the message box is closed.
+                msg.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
         /// <summary>

@@ -90,6 +90,7 @@ namespace ValmeMex
                         // and the catch keeps the default of 110. A value stored as anything other
                         // than a DWORD fails the same way.
                         object value = rk.GetValue("Voltage", string.Empty);
+                        rk.Close();
                         PowerVoltage = (int)value;
                     }
                 }
@@ -116,6 +117,7 @@ namespace ValmeMex
                     // With no key present the write ends in the catch, and only the reload below
                     // runs.
                     rkey.SetValue("Voltage", value);
+                    rkey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -150,6 +152,7 @@ namespace ValmeMex
                     if (rk != null)
                     {
                         object value = rk.GetValue("CabinetSize", string.Empty);
+                        rk.Close();
                         // As with Voltage, an absent value fails the cast and the default of 42
                         // stays.
                         CabinetSize = (int)value;
@@ -174,6 +177,7 @@ namespace ValmeMex
                         rkey = rkey.OpenSubKey(GUID_SUBKEY_64, true);
                     }
                     rkey.SetValue("CabinetSize", value);
+                    rkey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -206,6 +210,7 @@ namespace ValmeMex
                     if (rk != null)
                     {
                         object value = rk.GetValue("DollarWatt", string.Empty);
+                        rk.Close();
                         // Read through ToString because SetValue with a double stores text. The
                         // empty-string default fails to parse and keeps 24.3. Parsing uses the
                         // current culture, so text written under one decimal separator can read
@@ -234,6 +239,7 @@ namespace ValmeMex
                     // Stored as text in the current culture's number format, which the getter
                     // parses back.
                     rkey.SetValue("DollarWatt", (double)value);
+                    rkey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -266,6 +272,7 @@ namespace ValmeMex
                     if (rk != null)
                     {
                         object value = rk.GetValue("Currency", string.Empty);
+                        rk.Close();
                         // The string.Empty default is itself a string, so the cast succeeds. An
                         // open key without a Currency value gives an empty currency, not "NTD".
                         // "NTD" is kept only when neither key opens or the stored value is not a
@@ -292,6 +299,7 @@ namespace ValmeMex
                         rkey = rkey.OpenSubKey(GUID_SUBKEY_64, true);
                     }
                     rkey.SetValue("Currency", value);
+                    rkey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -323,6 +331,7 @@ namespace ValmeMex
                     if (rk != null)
                     {
                         object value = rk.GetValue("MessageDialog", string.Empty);
+                        rk.Close();
                         // Convert.ToBoolean throws on the empty-string default, so a missing value
                         // keeps true. Values written by the setter are the text "True" or "False",
                         // which parse back.
@@ -348,6 +357,7 @@ namespace ValmeMex
                         rkey = rkey.OpenSubKey(GUID_SUBKEY_64, true);
                     }
                     rkey.SetValue("MessageDialog", Convert.ToBoolean(value));
+                    rkey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -374,6 +384,7 @@ namespace ValmeMex
                     if (rk != null)
                     {
                         object value = rk.GetValue("EnergyCharge", string.Empty);
+                        rk.Close();
                         // A missing value keeps false, so the energy-cost row starts hidden.
                         IsVisibleEnergyChargeField = Convert.ToBoolean(value);
                     }
@@ -397,6 +408,7 @@ namespace ValmeMex
                         rkey = rkey.OpenSubKey(GUID_SUBKEY_64, true);
                     }
                     rkey.SetValue("EnergyCharge", Convert.ToBoolean(value));
+                    rkey.Close();
                 }
                 catch (Exception ex)
                 {
@@ -533,9 +545,8 @@ namespace ValmeMex
                 if (dr.Value == true)
                 {
                     this.IsVisibleFirstMessage = !dialog.chk_Remark.IsChecked.Value;
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
                 }
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
 
@@ -802,7 +813,7 @@ namespace ValmeMex
             {
                 fileName = fileDlg.FileName;
                 // Save
-                this.cabinet.SaveToXml(fileName);
+                bool bSaved = this.cabinet.SaveToXml(fileName);
 
                 ChildMsgBoxWithIcon dialog = new ChildMsgBoxWithIcon();
                 this.OpacityMask = new SolidColorBrush(Color.FromArgb(80, 29, 28, 28));
@@ -811,7 +822,7 @@ namespace ValmeMex
                 dialog.chk_Remark.Visibility = Visibility.Hidden;
                 dialog.CancelButton.Visibility = Visibility.Hidden;
                 dialog.txt_Content.Margin = new Thickness(10, 15, 10, 0);
-                dialog.txt_Content.Text = "Save config to file successfully.";
+                dialog.txt_Content.Text = bSaved ? "Save config to file successfully." : "Save config to file failed.";
                 dialog.Height = 166;
                 dialog.Width = 350;
                 bool? dr = dialog.ShowDialog();
@@ -836,10 +847,15 @@ namespace ValmeMex
             {
                 filename = fileDlg.FileName;
                 // Put the file info into cabinet datagrid
-                this.cabinet = DeviceInCabinetPackage.LoadFromFile(filename);
+                DeviceInCabinetPackage loaded = DeviceInCabinetPackage.LoadFromFile(filename);
                 // LoadFromFile returns a new package that replaces this.cabinet. The list bindings
-                // must be rebuilt against the new object.
-                this.RefreshCabinet();
+                // must be rebuilt against the new object. A file that does not load keeps the
+                // cabinet as it was.
+                if (loaded != null)
+                {
+                    this.cabinet = loaded;
+                    this.RefreshCabinet();
+                }
 
                 ChildMsgBoxWithIcon dialog = new ChildMsgBoxWithIcon();
                 this.OpacityMask = new SolidColorBrush(Color.FromArgb(80, 29, 28, 28));
@@ -848,15 +864,11 @@ namespace ValmeMex
                 dialog.chk_Remark.Visibility = Visibility.Hidden;
                 dialog.CancelButton.Visibility = Visibility.Hidden;
                 dialog.txt_Content.Margin = new Thickness(10, 15, 10, 0);
-                dialog.txt_Content.Text = "Load config successfully.";
+                dialog.txt_Content.Text = (loaded != null) ? "Load config successfully." : "Load config failed.";
                 dialog.Height = 166;
                 dialog.Width = 350;
-                bool? dr = dialog.ShowDialog();
-                if (dr.Value == true)
-                {   
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-                    
-                }
+                dialog.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
 
@@ -970,12 +982,8 @@ namespace ValmeMex
                 dialog.txt_Content.Text = "You have used "+SizeInCabinet+" capacity in Cabinet. The 24U cabinet is too small to contain these server you select!";
                 dialog.Height = 166;
                 dialog.Width = 350;
-                bool? dr = dialog.ShowDialog();
-                if (dr.Value == true)
-                {
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
-                }
+                dialog.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
             else
             {
@@ -1051,11 +1059,11 @@ namespace ValmeMex
                     width = 0;
                     height = 0;
 
-                    // Width is cabinet plus model table; height is report plus model table plus
-                    // 60. For example, a 400×300 report, 300×700 cabinet and 350×500 table give a
-                    // 650×860 bitmap.
+                    // Width is cabinet plus model table; height is report plus the taller of the
+                    // cabinet and the model table plus 60. For example, a 400×300 report, 300×700
+                    // cabinet and 350×500 table give a 650×1000 bitmap.
                     width = image1.Width + image2.Width;
-                    height = image.Height + image2.Height + 60;
+                    height = image.Height + Math.Max(image1.Height, image2.Height + 60);
 
                     System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height);
                     System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
@@ -1067,6 +1075,11 @@ namespace ValmeMex
                     // Saved as PNG, but the captures were JPEG-encoded first, so JPEG artefacts
                     // remain.
                     bitmap.Save(dialog.FileName, System.Drawing.Imaging.ImageFormat.Png);
+                    g.Dispose();
+                    bitmap.Dispose();
+                    image.Dispose();
+                    image1.Dispose();
+                    image2.Dispose();
                 }
             }
         }
@@ -1357,8 +1370,8 @@ namespace ValmeMex
             // Copied from the setting, not derived from the devices.
             this.report.Voltage = this.PowerVoltage;
             this.report.TotalPowerCords = PowerCord;
-            // Watts times the stored rate times 24 × 365 = 8760 hours, rounded to two decimals.
-            this.report.TotalEnergyBill = (Math.Floor(DevWatt * this.DollarOfWatt * 24 * 365 * 100 + 0.5) / 100);
+            // The stored rate is per watt per year: watts times the rate, rounded to two decimals.
+            this.report.TotalEnergyBill = (Math.Floor(DevWatt * this.DollarOfWatt * 100 + 0.5) / 100);
 
             this.txt_TotalSystemPower.Text = this.report.TotalSystemPower.ToString();
             this.txt_TotalBTU.Text = this.report.TotalBTU.ToString();
@@ -1521,6 +1534,7 @@ namespace ValmeMex
                 }
                 this.Cursor = Cursors.Arrow;
             }
+            this.devDrag = null;
         }
 
         private void Image_MouseEnter(object sender, MouseEventArgs e)
@@ -1631,6 +1645,7 @@ namespace ValmeMex
                 }
                 this.Cursor = Cursors.Arrow;
             }
+            this.devDrag = null;
         }
 
         private void CusDevLabel_MouseEnter(object sender, MouseEventArgs e)
@@ -1679,7 +1694,7 @@ namespace ValmeMex
                 // "AB-12-X.png" under ModelPhoto in the working directory.
                 url = new Uri(str, UriKind.RelativeOrAbsolute);
 
-                this.img_ModelPhoto.Source = new BitmapImage(url);
+                this.img_ModelPhoto.Source = System.IO.File.Exists(str) ? new BitmapImage(url) : null;
                 this.img_ModelPhoto.Visibility = Visibility.Visible;
                 lbl_ModelPhoto.Visibility = Visibility.Hidden;
 
@@ -1833,12 +1848,8 @@ namespace ValmeMex
                 dialog.txt_Content.Text = "You must select a sever first!";
                 dialog.Height = 166;
                 dialog.Width = 350;
-                bool? dr = dialog.ShowDialog();
-                if (dr.Value == true)
-                {
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
-                }
+                dialog.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
 
@@ -1888,12 +1899,8 @@ namespace ValmeMex
                 dialog.txt_Content.Text = "You must select a sever first!";
                 dialog.Height = 166;
                 dialog.Width = 350;
-                bool? dr = dialog.ShowDialog();
-                if (dr.Value == true)
-                {
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
-                }
+                dialog.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
 
@@ -1993,12 +2000,8 @@ namespace ValmeMex
                     dialog.Height = (selectDev.AddOnCardDevNum * 30) < 200 ? 250 : ((selectDev.AddOnCardDevNum * 30) + 200);
                     dialog.Width = 400;
 
-                    bool? dr = dialog.ShowDialog();
-                    if (dr.Value == true)
-                    {
-                        this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
-                    }
+                    dialog.ShowDialog();
+                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
                 }
                 else
                 {
@@ -2012,12 +2015,8 @@ namespace ValmeMex
                     dialog.txt_Content.Text = "You must select a sever first!";
                     dialog.Height = 166;
                     dialog.Width = 350;
-                    bool? dr = dialog.ShowDialog();
-                    if (dr.Value == true)
-                    {
-                        this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
-                    }
+                    dialog.ShowDialog();
+                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
                 }
             }
         }
@@ -2045,12 +2044,8 @@ namespace ValmeMex
                 dialog.txt_Content.Text = "You must select a sever first!";
                 dialog.Height = 166;
                 dialog.Width = 350;
-                bool? dr = dialog.ShowDialog();
-                if (dr.Value == true)
-                {
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-
-                }
+                dialog.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
 
@@ -2076,6 +2071,9 @@ namespace ValmeMex
                     System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
                     g.DrawImage(image, new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
                     bitmap.Save(dialog.FileName, System.Drawing.Imaging.ImageFormat.Png);
+                    g.Dispose();
+                    bitmap.Dispose();
+                    image.Dispose();
                 }
             }
         }
@@ -2163,10 +2161,11 @@ namespace ValmeMex
             sb.AutoReverse = false;
             sb.Begin();
 
-            // With an empty path the current image stays and only the fade replays.
+            // With an empty path the current image stays and only the fade replays; a missing
+            // photo file shows no image.
             if (!(newImagePath.Equals("")))
             {
-                this.img_ModelPhoto.Source = new BitmapImage(new Uri(newImagePath, UriKind.RelativeOrAbsolute));
+                this.img_ModelPhoto.Source = System.IO.File.Exists(newImagePath) ? new BitmapImage(new Uri(newImagePath, UriKind.RelativeOrAbsolute)) : null;
             }
 
             DoubleAnimation opacity2 = new DoubleAnimation();

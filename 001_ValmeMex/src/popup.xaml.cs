@@ -90,13 +90,13 @@ namespace ValmeMex
                                 chk_PIKECard.IsChecked = true;
                             }
                         }
-                        // Free slots are the custom limit minus the customized devices already
-                        // stored. For example, a limit of 4 with one "Customized Device" stored
-                        // leaves 3.
+                        // Free slots are the custom limit minus the customized devices and the
+                        // riser PIKE card already stored. For example, a limit of 4 with one
+                        // "Customized Device" stored leaves 3.
                         if (server.AddOnCardDev != null)
                             AvailCusAddonCardNum = info.CusAddOnCardMaxNum -
                                 ((from p in server.AddOnCardDev
-                                  where p.DevType.Equals("Customized Device")
+                                  where p.DevType.Equals("Customized Device") || p.DevName.ToLower().Equals("pike card with riser")
                                   select p).Count());
                         else
                             AvailCusAddonCardNum = info.CusAddOnCardMaxNum;
@@ -226,7 +226,7 @@ namespace ValmeMex
             // photo adds "_R".
             String str2 = System.IO.Directory.GetCurrentDirectory() + "/ModelPhoto/" + info.ModelName.Replace('/', '-').Replace(' ', '-') + ".png";
             Uri uri = new System.Uri(str2, System.UriKind.RelativeOrAbsolute);
-            img_ModelPhoto.Source = new BitmapImage(uri);
+            img_ModelPhoto.Source = System.IO.File.Exists(str2) ? new BitmapImage(uri) : null;
 
             cmb_CPUList.ItemsSource = (from x in info.CPUList orderby x.Name descending select x);
             cmb_CPUList.DisplayMemberPath = "Name";
@@ -457,8 +457,8 @@ namespace ValmeMex
                 catch (ValueUnavailableException)
                 {
                     ChildMsgBoxWithIcon childwindow = new ChildMsgBoxWithIcon();
-                    // The window is dimmed while the message box is open. It is restored to full
-                    // opacity only when the box returns true.
+                    // The window is dimmed while the message box is open, and restored to full
+                    // opacity when the box closes.
                     this.OpacityMask = new SolidColorBrush(Color.FromArgb(80, 29, 28, 28));
                     childwindow.Title = "Add Add-on Cards";
                     childwindow.MsgType = "Warning";
@@ -468,11 +468,8 @@ namespace ValmeMex
                     childwindow.txt_Content.Text = "You have been added this type of device.";
                     childwindow.Height = 150;
                     childwindow.Width = 350;
-                    Nullable<bool> result = childwindow.ShowDialog();
-                    if (result.Value == true)
-                    {
-                        this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-                    }
+                    childwindow.ShowDialog();
+                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
                 }
                 catch (FormatException)
                 {
@@ -486,11 +483,8 @@ namespace ValmeMex
                     childwindow.txt_Content.Text = "You must input the Add-on Device Name!";
                     childwindow.Height = 150;
                     childwindow.Width = 350;
-                    Nullable<bool> result = childwindow.ShowDialog();
-                    if (result.Value == true)
-                    {
-                        this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29,28,28));
-                    }
+                    childwindow.ShowDialog();
+                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29,28,28));
                     return;
                 }
                 catch (NotSupportedException)
@@ -514,11 +508,8 @@ namespace ValmeMex
                     childwindow.txt_Content.Text = "This server can only plug " + sAddOnCardString + " Add-on Cards!";
                     childwindow.Height = 166;
                     childwindow.Width = 350;
-                    Nullable<bool> result = childwindow.ShowDialog();
-                    if (result.Value == true)
-                    {
-                        this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-                    }
+                    childwindow.ShowDialog();
+                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
                     return;
                 }
             }
@@ -612,11 +603,8 @@ namespace ValmeMex
                     childwindow.txt_Content.Text = "This server can only plug " + sAddOnCardString + " Add-on Cards!";
                     childwindow.Height = 166;
                     childwindow.Width = 350;
-                    Nullable<bool> result = childwindow.ShowDialog();
-                    if (result.Value == true)
-                    {
-                        this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-                    }
+                    childwindow.ShowDialog();
+                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
                     return;
                 }
                 else
@@ -725,9 +713,9 @@ namespace ValmeMex
                 Power = (info.FANPowerWatt) + info.BasePowerWatt + dCPUPower + dDIMMPower + dHDDPower + dAddOnCardPower;
             }
 
-            // With both values 0 the raw sum is kept. Otherwise the sum is multiplied by
+            // With either value 0 the raw sum is kept. Otherwise the sum is multiplied by
             // utilization and divided by efficiency.
-            if (info.PowerUtilization != 0 || info.PowerEfficiency != 0)
+            if (info.PowerUtilization != 0 && info.PowerEfficiency != 0)
             {
                 Power = Power * info.PowerUtilization / info.PowerEfficiency;
             }
@@ -812,7 +800,7 @@ namespace ValmeMex
                     Power = (info.FANPowerWatt) + info.BasePowerWatt + dCPUPower + dDIMMPower + dHDDPower + dAddOnCardPower;
                 }
 
-                if (info.PowerUtilization != 0 || info.PowerEfficiency != 0)
+                if (info.PowerUtilization != 0 && info.PowerEfficiency != 0)
                 {
                     Power = Power * info.PowerUtilization / info.PowerEfficiency;
                 }
@@ -854,11 +842,8 @@ namespace ValmeMex
                 childwindow.txt_Content.Text = "Cabinet not have enough capacity for you to add these servers. Cabinet now only have " + (iMaxSize - iNowSize).ToString() + " capacity.";
                 childwindow.Height = 166;
                 childwindow.Width = 350;
-                Nullable<bool> result = childwindow.ShowDialog();
-                if (result.Value == true)
-                {
-                    this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
-                }
+                childwindow.ShowDialog();
+                this.OpacityMask = new SolidColorBrush(Color.FromArgb(255, 29, 28, 28));
             }
         }
 
@@ -937,7 +922,7 @@ namespace ValmeMex
 
             if (!("".Equals(newImagePath)))
             {
-                img_ModelPhoto.Source = new BitmapImage(new Uri(newImagePath, UriKind.RelativeOrAbsolute));
+                img_ModelPhoto.Source = System.IO.File.Exists(newImagePath) ? new BitmapImage(new Uri(newImagePath, UriKind.RelativeOrAbsolute)) : null;
             }
 
             opacityAni = new DoubleAnimation();

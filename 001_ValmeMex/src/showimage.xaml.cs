@@ -20,9 +20,8 @@ namespace ValmeMex
             // current directory, not the executable folder.
             string path = System.IO.Directory.GetCurrentDirectory() + "/ModelPhoto/" + modelName.Replace('/', '-').Replace(' ', '-') + ".png";
             Uri uri = new Uri(path, UriKind.RelativeOrAbsolute);
-            // The bitmap is created from the path as given; a missing photo file is not checked
-            // here.
-            img_Model.Source = new System.Windows.Media.Imaging.BitmapImage(uri);
+            // A missing photo file shows no image.
+            img_Model.Source = System.IO.File.Exists(path) ? new System.Windows.Media.Imaging.BitmapImage(uri) : null;
         }
     }
 }

@@ -56,6 +56,11 @@ namespace ModelInfoLib.Tests
                     var row = rows[4 + i];
                     Assert.Equal(expected[i], new[] { row[4], row[6], row[7] });
                 }
+
+                // A file the caller chooses is written where it asked.
+                string chosen = Path.Combine(dir, "Chosen.xls");
+                reportExcel.Invoke(null, new object[] { cabinet, report, chosen, null });
+                Assert.True(File.Exists(chosen));
             }
             finally
             {

@@ -11,7 +11,7 @@ namespace ValmeMex.Model
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A null value falls through to return false rather than a path.
+            // A null value falls through to return no image.
             if (value != null)
             {
                 // Any other value type throws an invalid cast.
@@ -51,7 +51,7 @@ namespace ValmeMex.Model
                 }
             }
 
-            return false;
+            return null;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

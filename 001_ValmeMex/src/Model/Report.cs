@@ -43,12 +43,12 @@ namespace ValmeMex.Model
             styleCenter.Border.Color = System.Drawing.Color.Black;
             styleCenter.Border.Sides = (BorderSides)(BorderSides.Top | BorderSides.Left | BorderSides.Bottom | BorderSides.Right);
 
-            Yogesh.ExcelXml.Range totalNameRange = new Yogesh.ExcelXml.Range(worksheet1[0, 4], worksheet1[0, 10]);
+            Yogesh.ExcelXml.Range totalNameRange = new Yogesh.ExcelXml.Range(worksheet1[3, 3], worksheet1[3, 8]);
             ((Yogesh.ExcelXml.Styles)totalNameRange).Style = styleBold;
 
             // This style is applied after totalNameRange, so the cells the two ranges share end up
             // with the bordered style.
-            Yogesh.ExcelXml.Range totalDataRange = new Yogesh.ExcelXml.Range(worksheet1[0, 4], worksheet1[2, 10]);
+            Yogesh.ExcelXml.Range totalDataRange = new Yogesh.ExcelXml.Range(worksheet1[3, 3], worksheet1[6, 8]);
             ((Yogesh.ExcelXml.Styles)totalDataRange).Style = styleCenter;
 
             worksheet1.Columns(0).Width = 130;
@@ -79,10 +79,10 @@ namespace ValmeMex.Model
             worksheet1[5, 8].Value = report.TotalPowerCords;
             worksheet1[6, 8].Value = "Cords";
 
-            // The file is always written under this generated name, relative to the current
-            // directory, and the outputFile argument is not used. Month and day are not
-            // zero-padded, so month 3 and day 5 add the digits 35 after the year.
-            outputFile = "CabinetReport(" + DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day + ").xls";
+            // Without an outputFile the workbook goes to a generated name in the current
+            // directory, with the date as yyyyMMdd, for example CabinetReport(20260305).xls.
+            if (string.IsNullOrEmpty(outputFile))
+                outputFile = "CabinetReport(" + DateTime.Now.ToString("yyyyMMdd") + ").xls";
             excelWorkbook.Export(outputFile);
         }
     }

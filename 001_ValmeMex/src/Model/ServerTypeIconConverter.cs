@@ -19,8 +19,7 @@ namespace ValmeMex.Model
             new BitmapImage(new Uri("/ValmeMex;component/Resource/5U.png",UriKind.Relative))};
 
         /// <summary>
-        /// Kept between calls, so an unknown type returns the icon of the previous match, or null
-        /// if none yet.
+        /// The icon of the last call; an unknown type sets it back to null.
         /// </summary>
         private BitmapImage icon;
 
@@ -52,6 +51,7 @@ namespace ValmeMex.Model
                     break;
 
                 default:
+                    this.icon = null;
                     break;
             }
             return this.icon;
