@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using System.Windows.Markup;
 using System.IO;
 using System.Threading;
 using ModelInfoLib;
@@ -22,7 +21,7 @@ namespace ValmeMex
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+    public partial class MainWindow : Window
     {
         #region Registry
         /// <summary>
@@ -47,7 +46,6 @@ namespace ValmeMex
         /// </summary>
         private Mutex m_muForCheck;
         #endregion
-        private ListViewDragDropManager<DeviceInCabinet> dragMgr;
         private string randomFileFolder = "AES";
         public ModelDeviceInfoPackage package { get; set; }
         public DeviceInCabinetPackage cabinet { get; set; }
@@ -238,7 +236,7 @@ namespace ValmeMex
                     }
                     // Stored as text in the current culture's number format, which the getter
                     // parses back.
-                    rkey.SetValue("DollarWatt", (double)value);
+                    rkey.SetValue("DollarWatt", value);
                     rkey.Close();
                 }
                 catch (Exception ex)
@@ -570,7 +568,7 @@ namespace ValmeMex
             // after any drag ends.
             this.DragMove();
 
-            bool iDoubleClick = MouseButtonHelper.IsDoubleClick(sender as object, e as MouseButtonEventArgs);
+            bool iDoubleClick = MouseButtonHelper.IsDoubleClick(sender, e);
             if (iDoubleClick)
             {
                 this.WinModeMax = !this.WinModeMax;
@@ -585,7 +583,7 @@ namespace ValmeMex
             this.Cursor = Cursors.Arrow;
 
 
-            bool iDoubleClick = MouseButtonHelper.IsDoubleClick(sender as object, e as MouseButtonEventArgs);
+            bool iDoubleClick = MouseButtonHelper.IsDoubleClick(sender, e);
             if (iDoubleClick)
             {
                 this.WinModeMax = !this.WinModeMax;
@@ -1029,10 +1027,10 @@ namespace ValmeMex
         {
             // Three captures go into one PNG: the report at the top left, the cabinet below it,
             // and the model table to the right of the cabinet.
-            byte[] jpgReport = Model.Screenshot.GetJpgImage(this.bd_CabinetReport, 5, 100);
-            byte[] jpgCab = Model.Screenshot.GetJpgImage(this.bd_Cabinet, 5, 100);
-            byte[] jpgModel = Model.Screenshot.GetJpgImage(this.bd_ModelStatistic, 5, 100);
-            if (jpgCab != null)
+            byte[] pngReport = Model.Screenshot.GetPngImage(this.bd_CabinetReport, 5, 100);
+            byte[] pngCab = Model.Screenshot.GetPngImage(this.bd_Cabinet, 5, 100);
+            byte[] pngModel = Model.Screenshot.GetPngImage(this.bd_ModelStatistic, 5, 100);
+            if (pngCab != null)
             {
                 Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog();
                 dialog.Filter = "PNG Files (*.png)|*.png";
@@ -1040,24 +1038,22 @@ namespace ValmeMex
                 dialog.FileName = "AES";
                 if (dialog.ShowDialog().Value == true)
                 {
-                    MemoryStream ms = new MemoryStream(jpgReport, 0, jpgReport.Length);
-                    ms.Write(jpgReport, 0, jpgReport.Length);
+                    MemoryStream ms = new MemoryStream(pngReport, 0, pngReport.Length);
+                    ms.Write(pngReport, 0, pngReport.Length);
                     System.Drawing.Image image = System.Drawing.Image.FromStream(ms);
                     ms.Close();
 
-                    MemoryStream ms1 = new MemoryStream(jpgCab, 0, jpgCab.Length);
-                    ms1.Write(jpgCab, 0, jpgCab.Length);
+                    MemoryStream ms1 = new MemoryStream(pngCab, 0, pngCab.Length);
+                    ms1.Write(pngCab, 0, pngCab.Length);
                     System.Drawing.Image image1 = System.Drawing.Image.FromStream(ms1);
                     ms1.Close();
 
-                    MemoryStream ms2 = new MemoryStream(jpgModel, 0, jpgModel.Length);
-                    ms2.Write(jpgModel, 0, jpgModel.Length);
+                    MemoryStream ms2 = new MemoryStream(pngModel, 0, pngModel.Length);
+                    ms2.Write(pngModel, 0, pngModel.Length);
                     System.Drawing.Image image2 = System.Drawing.Image.FromStream(ms2);
                     ms2.Close();
 
                     int width, height;
-                    width = 0;
-                    height = 0;
 
                     // Width is cabinet plus model table; height is report plus the taller of the
                     // cabinet and the model table plus 60. For example, a 400×300 report, 300×700
@@ -1072,8 +1068,6 @@ namespace ValmeMex
                     // The model table is drawn 5 px below the top of the cabinet image.
                     g.DrawImage(image2, new System.Drawing.Rectangle(image1.Width, image.Height + 5, image2.Width, image2.Height));
 
-                    // Saved as PNG, but the captures were JPEG-encoded first, so JPEG artefacts
-                    // remain.
                     bitmap.Save(dialog.FileName, System.Drawing.Imaging.ImageFormat.Png);
                     g.Dispose();
                     bitmap.Dispose();
@@ -1220,7 +1214,6 @@ namespace ValmeMex
                              where item.Series.Equals("E6")
                              orderby item.ModelName descending
                              orderby item.ServerType
-                             orderby item.ServerType
                              group item by item.ServerType into groupitem
                              select new
                              {
@@ -1237,7 +1230,6 @@ namespace ValmeMex
                              where item.Series.Equals("E7")
                              orderby item.ModelName descending
                              orderby item.ServerType
-                             orderby item.ServerType
                              group item by item.ServerType into groupitem
                              select new
                              {
@@ -1250,7 +1242,6 @@ namespace ValmeMex
                 var listE8 = from item in this.package.listModelDeviceInfo
                              where item.Series.Equals("E8")
                              orderby item.ModelName descending
-                             orderby item.ServerType
                              orderby item.ServerType
                              group item by item.ServerType into groupitem
                              select new
@@ -1651,8 +1642,7 @@ namespace ValmeMex
         private void CusDevLabel_MouseEnter(object sender, MouseEventArgs e)
         {
             DeviceInCabinet devStatus = (sender as Label).DataContext as DeviceInCabinet;
-            string temp = devStatus.ModelName;
-            ToolTipService.SetToolTip(sender as Label, temp);
+            ToolTipService.SetToolTip(sender as Label, devStatus.ModelName);
         }
 
         private void CusDevLabel_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
@@ -1739,13 +1729,8 @@ namespace ValmeMex
                 this.txt_HDD.Text = server.HDDNum.ToString() + "*" + server.NodeNum;
             }
             //<--- 2U4Node UIs
-            double isAddWatt = 0;
             if (server.AddOnCardDev != null && server.AddOnCardDev.Count != 0)
             {
-                foreach (DeviceWattInfo device in server.AddOnCardDev)
-                {
-                    isAddWatt += device.DevWatt;
-                }
                 // Card count times node count, with NodeNum 0 treated as 1; for example 3 cards on
                 // 4 nodes shows 12.
                 this.txt_AddOnDevicesWatt.Text = (server.AddOnCardDev.Count* (server.NodeNum == 0 ? 1:server.NodeNum) ).ToString();
@@ -2051,8 +2036,8 @@ namespace ValmeMex
 
         private void SaveModelInfo()
         {
-            byte[] jpgModel = Model.Screenshot.GetJpgImage(this.bd_ModelInofrmation, 5, 100);
-            if (jpgModel != null)
+            byte[] pngModel = Model.Screenshot.GetPngImage(this.bd_ModelInofrmation, 5, 100);
+            if (pngModel != null)
             {
                 Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog();
                 dialog.Filter = "PNG Files (*.png)|*.png";
@@ -2060,8 +2045,8 @@ namespace ValmeMex
                 dialog.FileName = "Server";
                 if (dialog.ShowDialog().Value == true)
                 {
-                    MemoryStream ms = new MemoryStream(jpgModel, 0, jpgModel.Length);
-                    ms.Write(jpgModel, 0, jpgModel.Length);
+                    MemoryStream ms = new MemoryStream(pngModel, 0, pngModel.Length);
+                    ms.Write(pngModel, 0, pngModel.Length);
                     System.Drawing.Image image = System.Drawing.Image.FromStream(ms);
                     ms.Close();
 

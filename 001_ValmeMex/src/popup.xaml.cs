@@ -55,7 +55,7 @@ namespace ValmeMex
                         Bg_Color2.Color = Color.FromArgb(255, 226, 171, 21);
                         txt_AliasName.Text = server.AliasName;
                         num_ModelNum.Visibility = Visibility.Collapsed;
-                        num_NodeNum.NumValue = ((Double)server.NodeNum);
+                        num_NodeNum.NumValue = server.NodeNum;
                         // Selecting a combo item fires its SelectionChanged handler, which resets
                         // the matching count box to its maximum. Each stored count is therefore
                         // written after its selection, so the saved value is what remains.
@@ -66,7 +66,7 @@ namespace ValmeMex
                                 cmb_CPUList.SelectedItem = w;
                             }
                         }
-                        num_CPUNum.NumValue = ((Double)server.CPUNum);
+                        num_CPUNum.NumValue = server.CPUNum;
                         foreach (DeviceNumLimitWattRule w in cmb_DIMMList.ItemsSource)
                         {
                             if (w.Name.Equals(server.DIMMDesp))
@@ -74,7 +74,7 @@ namespace ValmeMex
                                 cmb_DIMMList.SelectedItem = w;
                             }
                         }
-                        num_DIMMNum.NumValue = ((Double)server.DIMMNum);
+                        num_DIMMNum.NumValue = server.DIMMNum;
                         foreach (DeviceNumLimitWattRule w in cmb_HDDList.ItemsSource)
                         {
                             if (w.Name.Equals(server.HDDDesp))
@@ -82,7 +82,7 @@ namespace ValmeMex
                                 cmb_HDDList.SelectedItem = w;
                             }
                         }
-                        num_HDDNum.NumValue = ((Double)server.HDDNum);
+                        num_HDDNum.NumValue = server.HDDNum;
                         foreach (DeviceWattInfo w in server.AddOnCardDev)
                         {
                             if (w.DevName.ToLower().Contains("pike"))
@@ -102,7 +102,7 @@ namespace ValmeMex
                             AvailCusAddonCardNum = info.CusAddOnCardMaxNum;
 
                         txt_OtherDeviceNum.NumMaxValue = AvailCusAddonCardNum;
-                        txt_OtherDeviceNum.NumValue = ((Double)AvailCusAddonCardNum);
+                        txt_OtherDeviceNum.NumValue = AvailCusAddonCardNum;
 
                         // Cards are sorted by DevType before grouping, so each group's entries sit
                         // together in the combo. The same sort-then-group step is repeated
@@ -257,10 +257,9 @@ namespace ValmeMex
             num_HDDNum.NumValue = info.HDDMaxNum;
 
 
-            int iTemp = info.CusAddOnCardMaxNum;
-            txt_OtherDeviceNum.NumMaxValue = iTemp;
+            txt_OtherDeviceNum.NumMaxValue = info.CusAddOnCardMaxNum;
             txt_OtherDeviceNum.NumMinValue = 0;
-            txt_OtherDeviceNum.NumValue = ((Double)iTemp);
+            txt_OtherDeviceNum.NumValue = info.CusAddOnCardMaxNum;
             // The label shows the custom-card limit, followed by "+" and the second limit when
             // that one is nonzero. For example, "Expansion: 4+2".
             if (info.BRIVERIAAddOnCardMaxNum == 0)
@@ -277,7 +276,7 @@ namespace ValmeMex
             txt_OtherDeviceDescription.Text = "";
 
             txt_OtherDeviceNum.NumMaxValue = AvailCusAddonCardNum;
-            txt_OtherDeviceNum.NumValue = ((Double)AvailCusAddonCardNum);
+            txt_OtherDeviceNum.NumValue = AvailCusAddonCardNum;
             txt_OtherDeviceWatt.NumValue = 0;
             txt_OtherDeviceWatt.NumMaxValue = 9999;
             txt_OtherDeviceWatt.NumMinValue = 1;
@@ -452,7 +451,7 @@ namespace ValmeMex
                     // just added.
                     cmb_AddOnCardList.SelectedIndex = list.Count - 1;
                     txt_OtherDeviceNum.NumMaxValue = AvailCusAddonCardNum;
-                    txt_OtherDeviceNum.NumValue = ((Double)AvailCusAddonCardNum);
+                    txt_OtherDeviceNum.NumValue = AvailCusAddonCardNum;
                 }
                 catch (ValueUnavailableException)
                 {
@@ -499,11 +498,11 @@ namespace ValmeMex
                     string sAddOnCardString = "";
                     if (info.BRIVERIAAddOnCardMaxNum == 0)
                     {
-                        sAddOnCardString = ((Int32)info.CusAddOnCardMaxNum).ToString();
+                        sAddOnCardString = info.CusAddOnCardMaxNum.ToString();
                     }
                     else
                     {
-                        sAddOnCardString = ((Int32)info.CusAddOnCardMaxNum).ToString() + "+" + info.BRIVERIAAddOnCardMaxNum.ToString();
+                        sAddOnCardString = info.CusAddOnCardMaxNum.ToString() + "+" + info.BRIVERIAAddOnCardMaxNum.ToString();
                     }
                     childwindow.txt_Content.Text = "This server can only plug " + sAddOnCardString + " Add-on Cards!";
                     childwindow.Height = 166;
@@ -550,7 +549,7 @@ namespace ValmeMex
                 cmb_AddOnCardList.ItemsSource = myGroupedCards;
                 cmb_AddOnCardList.SelectedIndex = list.Count - 1;
                 txt_OtherDeviceNum.NumMaxValue = AvailCusAddonCardNum;
-                txt_OtherDeviceNum.NumValue = ((Double)AvailCusAddonCardNum);
+                txt_OtherDeviceNum.NumValue = AvailCusAddonCardNum;
                 txt_OtherDeviceDescription.Text = "";
                 txt_OtherDeviceWatt.NumValue = 0;
             }
@@ -594,11 +593,11 @@ namespace ValmeMex
                     string sAddOnCardString = "";
                     if (info.BRIVERIAAddOnCardMaxNum == 0)
                     {
-                        sAddOnCardString = ((Int32)info.CusAddOnCardMaxNum).ToString();
+                        sAddOnCardString = info.CusAddOnCardMaxNum.ToString();
                     }
                     else
                     {
-                        sAddOnCardString = ((Int32)info.CusAddOnCardMaxNum).ToString() + "+" + info.BRIVERIAAddOnCardMaxNum.ToString();
+                        sAddOnCardString = info.CusAddOnCardMaxNum.ToString() + "+" + info.BRIVERIAAddOnCardMaxNum.ToString();
                     }
                     childwindow.txt_Content.Text = "This server can only plug " + sAddOnCardString + " Add-on Cards!";
                     childwindow.Height = 166;
@@ -623,7 +622,7 @@ namespace ValmeMex
                         AvailCusAddonCardNum--;
                     }
                     txt_OtherDeviceNum.NumMaxValue = AvailCusAddonCardNum;
-                    txt_OtherDeviceNum.NumValue = ((Double)AvailCusAddonCardNum);
+                    txt_OtherDeviceNum.NumValue = AvailCusAddonCardNum;
                 }
             }
             else
@@ -646,7 +645,7 @@ namespace ValmeMex
                     AvailCusAddonCardNum++;
                 }
                 txt_OtherDeviceNum.NumMaxValue = AvailCusAddonCardNum;
-                txt_OtherDeviceNum.NumValue = ((Double)AvailCusAddonCardNum);
+                txt_OtherDeviceNum.NumValue = AvailCusAddonCardNum;
             }
         }
         #endregion
@@ -705,7 +704,7 @@ namespace ValmeMex
             
             if (info.ServerType.Equals("2U4Node") || info.ServerType.Equals("1U2Node"))
             {
-                Power = ((info.FANPowerWatt) + ((Double)(((Double)num_NodeNum.NumValue) * (info.BasePowerWatt + dCPUPower + dDIMMPower + dHDDPower + dAddOnCardPower))));
+                Power = info.FANPowerWatt + num_NodeNum.NumValue * (info.BasePowerWatt + dCPUPower + dDIMMPower + dHDDPower + dAddOnCardPower);
 
             }
             else
@@ -792,7 +791,7 @@ namespace ValmeMex
 
                 if (info.ServerType.Equals("2U4Node") || info.ServerType.Equals("1U2Node"))
                 {
-                    Power = ((info.FANPowerWatt) + ((Double)(((Double)num_NodeNum.NumValue) * (info.BasePowerWatt + dCPUPower + dDIMMPower + dHDDPower + dAddOnCardPower))));
+                    Power = info.FANPowerWatt + num_NodeNum.NumValue * (info.BasePowerWatt + dCPUPower + dDIMMPower + dHDDPower + dAddOnCardPower);
 
                 }
                 else
@@ -915,10 +914,10 @@ namespace ValmeMex
             opacityAni.AutoReverse = false;
             Storyboard.SetTarget(opacityAni, img_ModelPhoto);
             Storyboard.SetTargetProperty(opacityAni, new PropertyPath(Image.OpacityProperty));
-            Storyboard animArrowFade1Out = new Storyboard();
-            animArrowFade1Out.Children.Add(opacityAni);
-            animArrowFade1Out.AutoReverse = false;
-            animArrowFade1Out.Begin();
+            Storyboard animPhotoFadeOut = new Storyboard();
+            animPhotoFadeOut.Children.Add(opacityAni);
+            animPhotoFadeOut.AutoReverse = false;
+            animPhotoFadeOut.Begin();
 
             if (!("".Equals(newImagePath)))
             {
@@ -932,10 +931,10 @@ namespace ValmeMex
             opacityAni.AutoReverse = false;
             Storyboard.SetTarget(opacityAni, img_ModelPhoto);
             Storyboard.SetTargetProperty(opacityAni, new PropertyPath(Image.OpacityProperty));
-            Storyboard animArrowFade1In = new Storyboard();
-            animArrowFade1In.Children.Add(opacityAni);
-            animArrowFade1In.AutoReverse = false;
-            animArrowFade1In.Begin();
+            Storyboard animPhotoFadeIn = new Storyboard();
+            animPhotoFadeIn.Children.Add(opacityAni);
+            animPhotoFadeIn.AutoReverse = false;
+            animPhotoFadeIn.Begin();
         }
         #endregion
     }

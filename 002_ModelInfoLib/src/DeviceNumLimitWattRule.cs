@@ -72,11 +72,11 @@ namespace ModelInfoLib
         public string Name { get; set; }
         public int MaxNum { get; set; }
 
-        public TypeLimitNumRule(string _DIMMName, int _MaxNum)
+        public TypeLimitNumRule(string _Name, int _MaxNum)
         {
             Index = DateTime.Now.Ticks;
 
-            Name = _DIMMName;
+            Name = _Name;
             MaxNum = _MaxNum;
         }
 

@@ -40,7 +40,7 @@ namespace ValmeMex.Model
             GetCursorPos(ref mouse);
             // Turns physical screen pixels into relativeTo's own units. relativeTo must be shown
             // in a window, or PointFromScreen throws.
-            return relativeTo.PointFromScreen(new Point((double)mouse.X, (double)mouse.Y));
+            return relativeTo.PointFromScreen(new Point(mouse.X, mouse.Y));
         }
     }
 }

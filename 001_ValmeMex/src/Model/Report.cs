@@ -31,7 +31,7 @@ namespace ValmeMex.Model
             // Cells are indexed column first, then row. Each total below takes one row from 3 to
             // 8, with the label in column 3, the value in column 5 and the unit in column 6.
             worksheet1[0, 0].Value = "BRIVERIA Energy Supervisor Report Create Time: " + DateTime.Now;
-            ((Yogesh.ExcelXml.Styles)worksheet1[0, 0]).Font.Bold = true;
+            worksheet1[0, 0].Font.Bold = true;
 
             XmlStyle styleBold = new XmlStyle();
             styleBold.Font.Bold = true;
@@ -41,15 +41,15 @@ namespace ValmeMex.Model
             styleCenter.Border.LineStyle = Borderline.Continuous;
             styleCenter.Border.Weight = 1;
             styleCenter.Border.Color = System.Drawing.Color.Black;
-            styleCenter.Border.Sides = (BorderSides)(BorderSides.Top | BorderSides.Left | BorderSides.Bottom | BorderSides.Right);
+            styleCenter.Border.Sides = BorderSides.Top | BorderSides.Left | BorderSides.Bottom | BorderSides.Right;
 
             Yogesh.ExcelXml.Range totalNameRange = new Yogesh.ExcelXml.Range(worksheet1[3, 3], worksheet1[3, 8]);
-            ((Yogesh.ExcelXml.Styles)totalNameRange).Style = styleBold;
+            totalNameRange.Style = styleBold;
 
             // This style is applied after totalNameRange, so the cells the two ranges share end up
             // with the bordered style.
             Yogesh.ExcelXml.Range totalDataRange = new Yogesh.ExcelXml.Range(worksheet1[3, 3], worksheet1[6, 8]);
-            ((Yogesh.ExcelXml.Styles)totalDataRange).Style = styleCenter;
+            totalDataRange.Style = styleCenter;
 
             worksheet1.Columns(0).Width = 130;
             worksheet1.Columns(1).Width = 130;

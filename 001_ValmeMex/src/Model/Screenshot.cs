@@ -21,7 +21,7 @@ namespace ValmeMex.Model
         /// <param name="quality">圖片品質（未使用）</param>
         /// <param name="scale">比例</param>
         /// <returns>Png格式的圖片</returns>
-        public static byte[] GetJpgImage(this UIElement source, double scale, int quality)
+        public static byte[] GetPngImage(this UIElement source, double scale, int quality)
         {
             // RenderSize is zero until the element has been laid out, and then the method returns
             // null.
@@ -46,12 +46,12 @@ namespace ValmeMex.Model
                     drawingContext.DrawRectangle(sourceBrush, null, new Rect(new Point(0, 0), new Point(actualWidth, actualHeight)));
                 }
                 renderTarget.Render(drawingVisual);
-                var jpgEncoder = new PngBitmapEncoder();
-                jpgEncoder.Frames.Add(BitmapFrame.Create(renderTarget));
+                var pngEncoder = new PngBitmapEncoder();
+                pngEncoder.Frames.Add(BitmapFrame.Create(renderTarget));
 
                 using (var ms = new MemoryStream())
                 {
-                    jpgEncoder.Save(ms);
+                    pngEncoder.Save(ms);
                     return ms.ToArray();
                 }
             }
