@@ -14,14 +14,14 @@ namespace ModelInfoLib.Tests
 
         /// <summary>
         /// The program's toolbar Report button, run from the ValmeMex.exe that `dotnet test` built
-        /// beside this test (bin/&lt;configuration&gt;/net48 of 001_ValmeMex/src).
+        /// beside this test (bin/&lt;configuration&gt;/net48 of ValmeMex).
         /// </summary>
         [Fact]
         public void ReportExcel_AsTheReportButtonCallsIt_WritesEachTotalWithItsLabelAndUnit()
         {
             string testDir = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             string configuration = Path.GetFileName(Path.GetDirectoryName(testDir));
-            string exe = Path.Combine(testDir, "..", "..", "..", "..", "..", "001_ValmeMex", "src", "bin", configuration, "net48", "ValmeMex.exe");
+            string exe = Path.Combine(testDir, "..", "..", "..", "..", "..", "ValmeMex", "bin", configuration, "net48", "ValmeMex.exe");
             MethodInfo reportExcel = Assembly.LoadFrom(exe).GetType("ValmeMex.Model.Report", true)
                 .GetMethod("ReportExcel", BindingFlags.Public | BindingFlags.Static);
 
